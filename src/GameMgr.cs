@@ -173,9 +173,7 @@ public class GameMgr : MonoBehaviour
     void CreatePuzzleBoard(float py = 0)
     {
         Panel.Manager.RemoveAll();
-        // The upper bound is exclusive and the lower bound is 1, so pattern 0 is never picked and
-        // at least two patterns are needed.
-        int rnd = Random.Range(1, panelPattern.Count);
+        int rnd = Random.Range(0, panelPattern.Count);
         bool reverseState = false;
         if(Random.Range(0, 2) == 0)
         {
