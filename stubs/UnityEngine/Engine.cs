@@ -56,7 +56,9 @@ namespace UnityEngine
             if (pendingOp != null)
             {
                 if (pendingOp.progress < 0.9f) pendingOp.progress = 0.9f;
-                else if (pendingOp.allowSceneActivation) (pendingScene, pendingOp.progress, pendingOp.isDone, pendingOp) = (pendingOp.scene, 1, true, null);
+                // Activation comes at the end of the frame after it was allowed.
+                else if (pendingOp.allowed) (pendingScene, pendingOp.progress, pendingOp.isDone, pendingOp) = (pendingOp.scene, 1, true, null);
+                else pendingOp.allowed = pendingOp.allowSceneActivation;
             }
             if (pendingScene != null)
             {
@@ -181,6 +183,7 @@ namespace UnityEngine
     public class AsyncOperation
     {
         internal string scene;
+        internal bool allowed;
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation = true;

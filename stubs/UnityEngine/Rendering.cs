@@ -82,7 +82,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Color color = Color.white;
         public bool raycastTarget = true;
-        internal override string Describe() => "image " + sprite?.name + " " + color;
+        internal override string Describe() => "image " + (sprite == null ? "" : sprite.name + " ") + color;
     }
 
     public class Button : Behaviour
