@@ -160,6 +160,8 @@ namespace UnityEngine
         {
             if (!t.gameObject.activeSelf) return;
             text.Append(indent).Append(t.name).Append(' ').Append((Vector2)t.position);
+            if (t.localScale.x != 1 || t.localScale.y != 1) text.Append(" scale ").Append((Vector2)t.localScale);
+            if (t.eulerAngles != Vector3.zero) text.Append(" rotation ").Append(t.eulerAngles);
             foreach (Component c in t.gameObject.components) text.Append(c.Describe() is string d ? " " + d : "");
             text.AppendLine();
             foreach (Transform child in t.children) Show(child, indent + "  ", text);

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class EffectTests : GameTest
+{
+    [Fact]
+    public void PlayShowsRowsAnimationWithItsSoundUntilItsTime()
+    {
+        Effect.Play("hit", 1, 2, -2, 45);
+        Effect.Play("smoke", 3, 4);
+        Assert.Equal("Effect0 (1, 2) scale (-2, 2) rotation (0, 0, 45) animator Hit", Shown("Effect0"));
+        Assert.Equal("Effect1 (3, 4) animator Smoke", Shown("Effect1"));
+        Assert.Equal("Sound (0, 0) playing bomb", Shown("Sound"));
+        Engine.Run(0.5f);
+        Assert.Null(Shown("Effect0"));
+        Assert.NotNull(Shown("Effect1"));
+        Effect.Play("smoke", 5, 6);
+        Assert.Equal("Effect0 (5, 6) animator Smoke", Shown("Effect0"));
+        Engine.Run(0.5f);
+        Assert.Null(Shown("Effect1"));
+    }
+
+    [Fact]
+    public void DashRowIsSilentAndUnknownNameShowsNothing()
+    {
+        Effect.Play("smoke");
+        Assert.DoesNotContain("playing", Engine.Show());
+        Effect.Play("nothing");
+        Assert.Null(Shown("Effect1"));
+    }
+
+    [Fact]
+    public void LaterRowOfOneKeyWins()
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources/Data/effect.txt");
+        string table = File.ReadAllText(file);
+        try
+        {
+            File.WriteAllText(file, table + "hit,Smoke,1,-\n");
+            Effect.Play("hit");
+            Assert.Equal("Effect0 (0, 0) animator Smoke", Shown("Effect0"));
+            Assert.DoesNotContain("playing", Engine.Show());
+        }
+        finally
+        {
+            File.WriteAllText(file, table);
+        }
+    }
+}
