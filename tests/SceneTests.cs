@@ -27,15 +27,15 @@ public class SceneTests : GameTest
         Assert.True(Engine.Click("BackButton"));
         Assert.Contains("playing kettei-01", Shown("Sound"));
         Engine.Run(0.5f);
-        Assert.Equal("Fade (0, 0) image RGBA(0, 0, 0, 0)", Shown("Fade"));
+        Assert.Equal("Fade (0, 0) image (640, 480) RGBA(0, 0, 0, 0)", Shown("Fade"));
         Engine.Run(0.5f);
-        Assert.Equal("Fade (0, 0) image RGBA(0, 0, 0, 0.5)", Shown("Fade"));
+        Assert.Equal("Fade (0, 0) image (640, 480) RGBA(0, 0, 0, 0.5)", Shown("Fade"));
         Assert.NotNull(Shown("Credit"));
         Engine.Run(0.5f);
         Assert.Null(Shown("Credit"));
-        Assert.Equal("Fade (0, 0) image RGBA(0, 0, 0, 1)", Shown("Fade"));
+        Assert.Equal("Fade (0, 0) image (640, 480) RGBA(0, 0, 0, 1)", Shown("Fade"));
         Engine.Run(1);
-        Assert.Equal("Fade (0, 0) image RGBA(0, 0, 0, 0)", Shown("Fade"));
+        Assert.Equal("Fade (0, 0) image (640, 480) RGBA(0, 0, 0, 0)", Shown("Fade"));
     }
 
     [Fact]

@@ -74,7 +74,7 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text;
-        internal override string Describe() => "text \"" + text + "\"";
+        internal override string Describe() => "text \"" + text?.Replace("\n", "\\n") + "\"";
     }
 
     public class Image : Behaviour
@@ -82,7 +82,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Color color = Color.white;
         public bool raycastTarget = true;
-        internal override string Describe() => "image " + (sprite == null ? "" : sprite.name + " ") + color;
+        internal override string Describe() => "image " + (sprite == null ? "" : sprite.name + " ") + (transform as RectTransform)?.sizeDelta + " " + color;
     }
 
     public class Button : Behaviour
