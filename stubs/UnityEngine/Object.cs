@@ -68,7 +68,7 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(r.type) == null) AddComponent(r.type);
             Component c = Attach(type);
-            if (activeInHierarchy) c.Wake();
+            if (activeInHierarchy && !template) c.Wake();
             return c;
         }
 
