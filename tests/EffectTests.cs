@@ -10,14 +10,16 @@ public class EffectTests : GameTest
     {
         Effect.Play("hit", 1, 2, -2, 45);
         Effect.Play("smoke", 3, 4);
+        Effect.Play("hit", 5, 6);
         Assert.Equal("Effect0 (1, 2) scale (-2, 2) rotation (0, 0, 45) animator Hit", Shown("Effect0"));
         Assert.Equal("Effect1 (3, 4) animator Smoke", Shown("Effect1"));
-        Assert.Equal("Sound (0, 0) playing bomb", Shown("Sound"));
+        // Slots 0 and 2 sound on channels 0 and 2.
+        Assert.Equal("Sound (0, 0) playing bomb playing bomb", Shown("Sound"));
         Engine.Run(0.5f);
         Assert.Null(Shown("Effect0"));
         Assert.NotNull(Shown("Effect1"));
-        Effect.Play("smoke", 5, 6);
-        Assert.Equal("Effect0 (5, 6) animator Smoke", Shown("Effect0"));
+        Effect.Play("smoke", 7, 8);
+        Assert.Equal("Effect0 (7, 8) animator Smoke", Shown("Effect0"));
         Engine.Run(0.5f);
         Assert.Null(Shown("Effect1"));
     }

@@ -95,12 +95,21 @@ public class MainTests : GameTest
         Engine.Run(0.25f);
         Assert.Equal("□□□□□", Board()[0]);
         Engine.Run(0.1f);
-        Assert.Contains(StarParticle.Manager.pool, s => s.Exists);
+        Assert.Contains(StarParticle.Manager.pool, s => s.Exists && s.Y > 1.5f);
         Engine.Run(3);
         Assert.Equal("ScoreText (0, 0) text \"50\"", Shown("ScoreText"));
         Assert.Equal("HiScoreText (0, 0) text \"50\"", Shown("HiScoreText"));
         Assert.Equal(25, PlayPanels.Count());
+        Assert.Equal(64, Panel.Manager.pool.Count);
         Assert.DoesNotContain(StarParticle.Manager.pool, s => s.Exists);
+
+        // The next clear takes the same stars from the pool, launched afresh.
+        Lay(RowBoard);
+        Drag((0, 0), (1, 0));
+        Engine.Run(0.35f);
+        Assert.Contains(StarParticle.Manager.pool, s => s.Exists && s.Scale > 0.5f);
+        Engine.Run(3);
+        Assert.Equal("ScoreText (0, 0) text \"100\"", Shown("ScoreText"));
     }
 
     [Fact]
@@ -197,7 +206,7 @@ public class MainTests : GameTest
         Assert.Equal(Color.white, At(2, 0).GetComponent<SpriteRenderer>().color);
         Assert.Equal(0.5f, At(1, 0).GetComponent<SpriteRenderer>().color.r);
         Assert.Equal(0, At(1, 0).GetComponent<LineRenderer>().positionCount);
-        Assert.Equal(2, At(0, 0).GetComponent<LineRenderer>().positionCount);
+        Assert.Contains("RGBA(0.5, 0.5, 0.5, 1) line (0.9, 1) (2.1, 1)", Engine.Show());
         Engine.Mouse(Input.mousePosition.x, Input.mousePosition.y, false);
         Engine.Run(3);
         Assert.Equal("ScoreText (0, 0) text \"50\"", Shown("ScoreText"));

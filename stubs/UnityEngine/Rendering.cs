@@ -26,7 +26,6 @@ namespace UnityEngine
         public void SetVertexCount(int count) => System.Array.Resize(ref points, count);
         public void SetWidth(float start, float end) => (startWidth, endWidth) = (start, end);
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
         internal override string Describe() => points.Length == 0 ? null : "line " + string.Join(" ", points.Select(p => (Vector2)p));
     }
 
