@@ -57,8 +57,12 @@ namespace UnityEngine
             {
                 if (pendingOp.progress < 0.9f) pendingOp.progress = 0.9f;
                 // Activation comes at the end of the frame after it was allowed.
-                else if (pendingOp.allowed) (pendingScene, pendingOp.progress, pendingOp.isDone, pendingOp) = (pendingOp.scene, 1, true, null);
-                else pendingOp.allowed = pendingOp.allowSceneActivation;
+                else if (!pendingOp.allowed) pendingOp.allowed = pendingOp.allowSceneActivation;
+                else
+                {
+                    (pendingScene, pendingOp.progress, pendingOp.isDone) = (pendingOp.scene, 1, true);
+                    pendingOp = null;
+                }
             }
             if (pendingScene != null)
             {
