@@ -9,7 +9,8 @@ public class MainTests : GameTest
     // Screen pixels of board cell (x, y), x from the left and y from the bottom.
     static void Mouse(int x, int y, bool? pressed = null) => Engine.Mouse(200 + 60 * x, 120 + 60 * y, pressed);
 
-    static void Drag(params (int x, int y)[] cells)
+    // Presses on the first cell and moves over the others, a frame each, still holding.
+    static void Press(params (int x, int y)[] cells)
     {
         Mouse(cells[0].x, cells[0].y, true);
         Engine.Step();
@@ -18,7 +19,14 @@ public class MainTests : GameTest
             Mouse(x, y);
             Engine.Step();
         }
-        Engine.Mouse(Input.mousePosition.x, Input.mousePosition.y, false);
+    }
+
+    static void Release() => Engine.Mouse(Input.mousePosition.x, Input.mousePosition.y, false);
+
+    static void Drag(params (int x, int y)[] cells)
+    {
+        Press(cells);
+        Release();
         Engine.Step();
     }
 
@@ -135,9 +143,7 @@ public class MainTests : GameTest
         StartPlaying();
         Lay(RowBoard);
         // Still dragging when time is up: the clear starts then.
-        Mouse(0, 0, true);
-        Engine.Step();
-        Mouse(1, 0);
+        Press((0, 0), (1, 0));
         Engine.Run(122);
         Assert.NotNull(Shown("RestartButton"));
         Engine.Click("RestartButton");
@@ -196,18 +202,12 @@ public class MainTests : GameTest
     {
         StartPlaying();
         Lay(RowBoard);
-        Mouse(0, 0, true);
-        Engine.Step();
-        foreach (var (x, y) in new[] { (1, 0), (2, 0), (1, 0) })
-        {
-            Mouse(x, y);
-            Engine.Step();
-        }
+        Press((0, 0), (1, 0), (2, 0), (1, 0));
         Assert.Equal(Color.white, At(2, 0).GetComponent<SpriteRenderer>().color);
         Assert.Equal(0.5f, At(1, 0).GetComponent<SpriteRenderer>().color.r);
         Assert.Equal(0, At(1, 0).GetComponent<LineRenderer>().positionCount);
         Assert.Contains("RGBA(0.5, 0.5, 0.5, 1) line (0.9, 1) (2.1, 1)", Engine.Show());
-        Engine.Mouse(Input.mousePosition.x, Input.mousePosition.y, false);
+        Release();
         Engine.Run(3);
         Assert.Equal("ScoreText (0, 0) text \"50\"", Shown("ScoreText"));
     }
