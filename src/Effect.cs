@@ -127,9 +127,7 @@ public class Effect : MonoBehaviour {
 			Debug.LogError("ファイル名と場所を確認してね。Resources/Data/effect だよ！");
 			return;
 		}
-		// Rows are split on the platform newline. A file saved with different line endings can
-		// come through as one long row.
-		string[] lines = asset.text.Split( new string[]{ System.Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries );
+		string[] lines = asset.text.Split( new string[]{ "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries );
 		foreach( string line in lines ) {
 			if( string.IsNullOrEmpty(line) || line.StartsWith("//") || line.StartsWith("#") ){
 				continue;

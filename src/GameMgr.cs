@@ -131,9 +131,7 @@ public class GameMgr : MonoBehaviour
             return;
         }
         //配列に区切る
-        var splitChar = new string[] { System.Environment.NewLine };
-        // Splitting on Environment.NewLine means the file's line endings must match the
-        // platform's, or everything arrives as one line.
+        var splitChar = new string[] { "\r\n", "\r", "\n" };
         string[] patLines = textAsset.text.Split(splitChar, System.StringSplitOptions.RemoveEmptyEntries);
         for(int i = 0; i < patLines.Length; i ++)
         {
@@ -258,6 +256,11 @@ public class GameMgr : MonoBehaviour
         restartButton.SetActive(true);
         quitButton.SetActive(true);
         Mode = gMode.Finish;
+        //クリア中ならスコアが入るまで待つ
+        while (isClearing)
+        {
+            yield return null;
+        }
         SaveMgr.Save();
     }
 

@@ -34,13 +34,14 @@ public class EffectTests : GameTest
     }
 
     [Fact]
-    public void LaterRowOfOneKeyWins()
+    public void LaterRowOfOneKeyWinsWhateverTheLineEnds()
     {
         string file = Path.Combine(AppContext.BaseDirectory, "Resources/Data/effect.txt");
         string table = File.ReadAllText(file);
         try
         {
-            File.WriteAllText(file, table + "hit,Smoke,1,-\n");
+            // Windows line ends and a blank line.
+            File.WriteAllText(file, table.Replace("\n", "\r\n") + "\r\nhit,Smoke,1,-\r\n");
             Effect.Play("hit");
             Assert.Equal("Effect0 (0, 0) animator Smoke", Shown("Effect0"));
             Assert.DoesNotContain("playing", Engine.Show());

@@ -56,6 +56,25 @@ public class MainTests : GameTest
     }
 
     [Fact]
+    public void PatternsLoadWithWindowsLineEndsAndBlankLines()
+    {
+        string file = Path.Combine(System.AppContext.BaseDirectory, "Resources/Data/puzzle.txt");
+        string text = File.ReadAllText(file);
+        string[] patterns = text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Chunk(5).Select(p => string.Join("\r\n", p)).ToArray();
+        try
+        {
+            File.WriteAllText(file, string.Join("\r\n\r\n", patterns));
+            StartPlaying();
+            string board = string.Join("\r\n", Board());
+            Assert.Contains(patterns, p => p == board || p == Flip(board));
+        }
+        finally
+        {
+            File.WriteAllText(file, text);
+        }
+    }
+
+    [Fact]
     public void MainStartsWithBoardMusicAndCountdown()
     {
         Start("Main");
