@@ -15,7 +15,7 @@ public class Panel : Token
     //マネージャー
     public static TokenMgr<Panel> Manager = null;
     // 線の太さ
-    private const float LINE_WIDHT = 0.2f;
+    private const float LINE_WIDTH = 0.2f;
 
     // 見た目
     public pState State;
@@ -27,7 +27,7 @@ public class Panel : Token
         lineRenderer = GetComponent<LineRenderer>();
         lineRenderer.SetVertexCount(0);
         // The line tapers from the full width at this panel to nearly nothing at the end.
-        lineRenderer.SetWidth(LINE_WIDHT, 0.01f);
+        lineRenderer.SetWidth(LINE_WIDTH, 0.01f);
         lineRenderer.sortingLayerName = "Line";
     }
 
@@ -72,13 +72,13 @@ public class Panel : Token
         // A line to the panel's own position keeps a constant width.
         if(transform.position == pos)
         {
-            lineRenderer.SetWidth(LINE_WIDHT, LINE_WIDHT);
+            lineRenderer.SetWidth(LINE_WIDTH, LINE_WIDTH);
             lineRenderer.SetPosition(0, transform.position - aimCos);
             lineRenderer.SetPosition(1, pos + aimCos);
         }
         else
         {
-            lineRenderer.SetWidth(LINE_WIDHT, 0.05f);
+            lineRenderer.SetWidth(LINE_WIDTH, 0.05f);
             lineRenderer.SetPosition(0, transform.position - aimCos);
             lineRenderer.SetPosition(1, pos + aimCos);
         }
@@ -89,7 +89,7 @@ public class Panel : Token
     {
         // Once a newer panel has been added, earlier segments are drawn at full width along their
         // whole length.
-        lineRenderer.SetWidth(LINE_WIDHT, LINE_WIDHT);
+        lineRenderer.SetWidth(LINE_WIDTH, LINE_WIDTH);
     }
 
     //線を削除
