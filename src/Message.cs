@@ -129,10 +129,10 @@ public class Message : MonoBehaviour {
 	}
 	private void _Show( string str, float time ) {
 		labelText.text = str;
-		StartCoroutine ( singletonUntilShow( time ) );
+		StartCoroutine ( _ShowAnime( time ) );
 	}
 
-	private IEnumerator singletonUntilShow( float time ) {
+	private IEnumerator _ShowAnime( float time ) {
 		labelWindow.SetActive( true );
 		float mx = 0;
 		float my = labelRect.localPosition.y;
