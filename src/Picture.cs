@@ -272,10 +272,10 @@ public class Picture : MonoBehaviour {
 	/// <param name="name">対象のスプライト名</param>
 	/// <param name="px">対象位置X</param>
 	/// <param name="py">対象位置Y</param>
-	public static void Move1(string name, float px, float py) {
-		Picture.GetInstance()._Move1( name, px, py );
+	public static void MoveImmediately(string name, float px, float py) {
+		Picture.GetInstance()._MoveImmediately( name, px, py );
 	}
-	private void _Move1(string name, float px, float py) {
+	private void _MoveImmediately(string name, float px, float py) {
 		for( int i = 0; i < MAX_SPRITE_NUM; i++ ) {
 			if( SpriteList[i].Obj.name == name ) {
 				SpriteList[i].Obj.transform.localPosition = new Vector2( px, py );

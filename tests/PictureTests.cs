@@ -23,7 +23,7 @@ public class PictureTests : GameTest
         Picture.MoveLayerFirst("b");
         Picture.MoveLayer("a", 0);
         Assert.StartsWith("a ", Pictures()[0]);
-        Picture.Move1("b", 5, 5);
+        Picture.MoveImmediately("b", 5, 5);
         Picture.Move("a", 110, 60);
         Engine.Run(0.25f);
         Assert.StartsWith("a (60, 40)", Pictures()[0]);
