@@ -18,10 +18,6 @@ public class GameMgr : MonoBehaviour
 
     //定数
     private const float BOARD_X = 1f, BOARD_Y = 1;
-    /// <summary>
-    /// The 5×5 size must agree with the literal 5s and 25 used in CreatePuzzleBoard and
-    /// ClearPanels.
-    /// </summary>
     private const int BOARD_WIDTH = 5, BOARD_HEIGHT = 5;
 
     //フィールド
@@ -178,17 +174,15 @@ public class GameMgr : MonoBehaviour
             reverseState = true;
         }
         
-        Panel panel = null;
-
         // Lays a 7×7 grid: a ring of Outer panels around the 5×5 play area. A pattern cell (x, y)
         // sits at world position (1 + x, 1 + y + py).
         for(int x = -1; x < BOARD_WIDTH + 1; x ++)
         {
             for(int y = -1; y < BOARD_HEIGHT + 1; y ++)
             {
-                if(x == -1 || x == 5 || y == -1 || y == 5)
+                if(x == -1 || x == BOARD_WIDTH || y == -1 || y == BOARD_HEIGHT)
                 {
-                    panel = Panel.Create(Panel.pState.Outer, 1 + x, 1 + y + py);
+                    Panel.Create(Panel.pState.Outer, BOARD_X + x, BOARD_Y + y + py);
                     continue;
                 }
                 // Any character other than □ or ■ creates no panel at that cell.
@@ -197,21 +191,21 @@ public class GameMgr : MonoBehaviour
                     case '□':
                         if(reverseState)
                         {
-                            panel = Panel.Create(Panel.pState.Black, 1 + x, 1 + y + py);
+                            Panel.Create(Panel.pState.Black, BOARD_X + x, BOARD_Y + y + py);
                         }
                         else
                         {
-                            panel = Panel.Create(Panel.pState.White, 1 + x, 1 + y + py);
+                            Panel.Create(Panel.pState.White, BOARD_X + x, BOARD_Y + y + py);
                         }
                         break;
                     case '■':
                         if(reverseState)
                         {
-                            panel = Panel.Create(Panel.pState.White, 1 + x, 1 + y + py);
+                            Panel.Create(Panel.pState.White, BOARD_X + x, BOARD_Y + y + py);
                         }
                         else
                         {
-                            panel = Panel.Create(Panel.pState.Black, 1 + x, 1 + y + py);
+                            Panel.Create(Panel.pState.Black, BOARD_X + x, BOARD_Y + y + py);
                         }
                         break;
                 }
@@ -472,11 +466,11 @@ public class GameMgr : MonoBehaviour
 
         // Casts a line across each play row at world positions 1–5. The Outer ring sits at 0 and
         // 6, so it is not hit.
-        for(var y = 0; y < 5; y ++)
+        for(var y = 0; y < BOARD_HEIGHT; y ++)
         {
             //始点終点
-            Vector2 start = new Vector2(1,  y + 1);
-            Vector2 end = new Vector2(5, y + 1);
+            Vector2 start = new Vector2(BOARD_X, BOARD_Y + y);
+            Vector2 end = new Vector2(BOARD_X + BOARD_WIDTH - 1, BOARD_Y + y);
             //横列探索
             RaycastHit2D[] hit = Physics2D.LinecastAll(start, end, layerMask);
             //揃っていると判断するカウント
@@ -492,7 +486,7 @@ public class GameMgr : MonoBehaviour
                     cnt ++;
                 }
             }
-            if (cnt == 5)
+            if (cnt == BOARD_WIDTH)
             {
                 for(int i = 0; i < hit.Length; i ++)
                 {
@@ -505,11 +499,11 @@ public class GameMgr : MonoBehaviour
             }
         }
 
-        for(var x = 0; x < 5; x ++)
+        for(var x = 0; x < BOARD_WIDTH; x ++)
         {
             //始点終点
-            Vector2 start = new Vector2(x + 1, 1);
-            Vector2 end = new Vector2(x + 1, 5);
+            Vector2 start = new Vector2(BOARD_X + x, BOARD_Y);
+            Vector2 end = new Vector2(BOARD_X + x, BOARD_Y + BOARD_HEIGHT - 1);
             //縦列探索
             RaycastHit2D[] hit = Physics2D.LinecastAll(start, end, layerMask);
             //揃っていると判断するカウント
@@ -523,7 +517,7 @@ public class GameMgr : MonoBehaviour
                     cnt ++;
                 }
             }
-            if (cnt == 5)
+            if (cnt == BOARD_HEIGHT)
             {
                 for(int i = 0; i < hit.Length; i ++)
                 {
@@ -539,7 +533,7 @@ public class GameMgr : MonoBehaviour
         //消した数を足す
         int clear_num = clearList.Count;
         //残りの数
-        int rest_num = 25 - clear_num;
+        int rest_num = BOARD_WIDTH * BOARD_HEIGHT - clear_num;
 
         foreach(var p in clearList)
         {
